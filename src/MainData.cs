@@ -100,7 +100,7 @@ public class MainData : MonoBehaviour
   public static string[] GetSelectedWeapons(string scene)
   {
 
-    string[] weapons = PlayerPrefs.GetString("selectedWeapons", "0,1,2").Split(',');
+    string[] weapons = ObscuredPrefs.GetString("selected_weapons", "tap,drone,minigun").Split(',');
     return weapons;
   }
 

@@ -45,4 +45,15 @@ public class MainDataTests
     MainData.SelfInit();
     Assert.Null(MainData.countryList);
   }
+
+  [Fact]
+  public void SelectedWeaponsAreSavedAndRead()
+  {
+    MainData.weaponSelectedList = MainData.weaponList.FindAll(weapon => weapon.name != "tap");
+    MainData.saveSelectedWeapons();
+    Assert.Equal(new[] { "drone", "minigun" }, MainData.GetSelectedWeapons("main"));
+
+    MainData.SelfInit();
+    Assert.Equal(new[] { "drone", "minigun" }, names(MainData.weaponSelectedList));
+  }
 }
