@@ -342,13 +342,13 @@ public class MainData : MonoBehaviour
 
     yield return null;
     unlockedGameModes = new List<string>();
-    // The default "main" is only used for this check. The read below passes an empty default, so a
-    // missing key leaves unlockedGameModes empty.
+    // A missing key counts as "main", both for this check and for the read below, so a first launch
+    // starts with the main mode unlocked.
     if (!string.IsNullOrEmpty(ObscuredPrefs.GetString("unlockedGameModes", "main")))
     {
       // Game modes are joined with '#', unlike the other unlock lists, which use ','.
       // unlockGameMode writes with the same separator.
-      string[] list = ObscuredPrefs.GetString("unlockedGameModes", string.Empty).Split('#');
+      string[] list = ObscuredPrefs.GetString("unlockedGameModes", "main").Split('#');
       for (int i = 0; i < list.Length; i++)
       {
         unlockedGameModes.Add(list[i]);
