@@ -132,10 +132,10 @@ public class MainData : MonoBehaviour
     print(countryUnlockedList);
     // With the basic pack bought, every country flagged existing counts as unlocked, even though
     // it is not in countryUnlockedList.
-    bool hasBaiscPack = Purchaser.checkIfPurchased(Purchaser.ProductUnlockBasic);
+    bool hasBasicPack = Purchaser.checkIfPurchased(Purchaser.ProductUnlockBasic);
     for (int i = 0; i < lockedCountryList.Count; i++)
     {
-      if (countryUnlockedList.Contains(lockedCountryList[i]) || (hasBaiscPack && lockedCountryList[i].existing))
+      if (countryUnlockedList.Contains(lockedCountryList[i]) || (hasBasicPack && lockedCountryList[i].existing))
       {
         lockedCountryList.RemoveAt(i);
         // The index steps back after RemoveAt, so the element that moved into this slot is still
@@ -397,13 +397,13 @@ public class MainData : MonoBehaviour
 
     //load weapons
     yield return null;
-    string[] list2 = ObscuredPrefs.GetString("unlocked_weapons").Split(',');
+    string[] weaponIds = ObscuredPrefs.GetString("unlocked_weapons").Split(',');
     weaponUnlockedList = new List<PlayerWeaponData>();
     foreach (PlayerWeaponData weapon in weaponList)
     {
-      foreach (string send in list2)
+      foreach (string id in weaponIds)
       {
-        if (send == weapon.name)
+        if (id == weapon.name)
         {
           weaponUnlockedList.Add(weapon);
           break;
@@ -414,10 +414,10 @@ public class MainData : MonoBehaviour
     yield return null;
     string[] selId = ObscuredPrefs.GetString("selected_weapons", "tap,drone,minigun").Split(',');
     weaponSelectedList = new List<PlayerWeaponData>();
-    foreach (string country in selId)
+    foreach (string id in selId)
     {
       // A saved name with no matching weapon adds null, and the list still keeps its length.
-      weaponSelectedList.Add(weaponList.Find(obj => { return obj.name == country; }));
+      weaponSelectedList.Add(weaponList.Find(obj => { return obj.name == id; }));
     }
 
     yield return null;
@@ -455,7 +455,7 @@ public class MainData : MonoBehaviour
     string[] decos = ObscuredPrefs.GetString("unlocked_decorations").Split(',');
     foreach (string decoration in decos)
     {
-      ObjectData data = decorationAllList.Find(data2 => { return data2.name == decoration; });
+      ObjectData data = decorationAllList.Find(obj => { return obj.name == decoration; });
       if (data != null)
         decorationUnlockedList.Add(data);
     }
@@ -645,12 +645,12 @@ public class MainData : MonoBehaviour
 
   public static void setRandomEquipmentOnCountry(CountryBallBase ball)
   {
-    List<ObjectData> decorationOptionList = new List<ObjectData>();
+    List<ObjectData> equipmentOptionList = new List<ObjectData>();
     CountryData data = ball.getCountry();
-    decorationOptionList = MainData.equipmentList;
+    equipmentOptionList = MainData.equipmentList;
 
     WeightedRandom<ObjectData> random = new WeightedRandom<ObjectData>();
-    random.AddRange(decorationOptionList, (ObjectData objData) => { return 1f; });
+    random.AddRange(equipmentOptionList, (ObjectData objData) => { return 1f; });
 
     // Unlike setRandomDecorationOnCountry, there is no null check here, so a country with a null
     // equips list throws.
