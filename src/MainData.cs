@@ -172,15 +172,8 @@ public class MainData : MonoBehaviour
     {
       contentUnlockedList.Add(content);
 
-      List<string> idList = new List<string>();
-      foreach (string data in contentUnlockedList)
-      {
-        idList.Add(data);
-      }
-      {
-        string value = string.Join(",", idList.ToArray());
-        ObscuredPrefs.SetString("unlocked_contents", value);
-      }
+      string value = string.Join(",", contentUnlockedList.ToArray());
+      ObscuredPrefs.SetString("unlocked_contents", value);
     }
   }
 
@@ -218,11 +211,9 @@ public class MainData : MonoBehaviour
     {
       idList.Add(data.name);
     }
-    {
-      string value = string.Join(",", idList.ToArray());
-      print(value);
-      ObscuredPrefs.SetString("unlocked_weapons", value);
-    }
+    string value = string.Join(",", idList.ToArray());
+    print(value);
+    ObscuredPrefs.SetString("unlocked_weapons", value);
   }
 
   public static void saveUnlockCountry()
@@ -232,10 +223,8 @@ public class MainData : MonoBehaviour
     {
       idList.Add(data.name);
     }
-    {
-      string value = string.Join(",", idList.ToArray());
-      ObscuredPrefs.SetString("unlocked_countrys", value);
-    }
+    string value = string.Join(",", idList.ToArray());
+    ObscuredPrefs.SetString("unlocked_countrys", value);
   }
 
   public static void saveUnlockDecoration()
@@ -245,10 +234,8 @@ public class MainData : MonoBehaviour
     {
       idList.Add(data.name);
     }
-    {
-      string value = string.Join(",", idList.ToArray());
-      ObscuredPrefs.SetString("unlocked_decorations", value);
-    }
+    string value = string.Join(",", idList.ToArray());
+    ObscuredPrefs.SetString("unlocked_decorations", value);
   }
 
   public static void saveSelectedWeapons()
@@ -258,10 +245,8 @@ public class MainData : MonoBehaviour
     {
       idList.Add(data.name);
     }
-    {
-      string value = string.Join(",", idList.ToArray());
-      ObscuredPrefs.SetString("selected_weapons", value);
-    }
+    string value = string.Join(",", idList.ToArray());
+    ObscuredPrefs.SetString("selected_weapons", value);
   }
 
   public static List<string> unlockedGameModes;
@@ -616,18 +601,15 @@ public class MainData : MonoBehaviour
     {
       strs[i] = adMovieTimes[i].ToString();
     }
-    {
-      string value = string.Join("#", strs);
-      ObscuredPrefs.SetString("adMovieTimes", value);
-      return true;
-    }
+    string value = string.Join("#", strs);
+    ObscuredPrefs.SetString("adMovieTimes", value);
+    return true;
   }
 
   public static void setRandomDecorationOnCountry(CountryBallBase ball)
   {
-    List<ObjectData> decorationOptionList = new List<ObjectData>();
     CountryData data = ball.getCountry();
-    decorationOptionList = MainData.decorationList;
+    List<ObjectData> decorationOptionList = MainData.decorationList;
 
     WeightedRandom<ObjectData> random = new WeightedRandom<ObjectData>();
     // Each option gets a base weight of 1. A country's own equips then replace their weights with
@@ -645,9 +627,8 @@ public class MainData : MonoBehaviour
 
   public static void setRandomEquipmentOnCountry(CountryBallBase ball)
   {
-    List<ObjectData> equipmentOptionList = new List<ObjectData>();
     CountryData data = ball.getCountry();
-    equipmentOptionList = MainData.equipmentList;
+    List<ObjectData> equipmentOptionList = MainData.equipmentList;
 
     WeightedRandom<ObjectData> random = new WeightedRandom<ObjectData>();
     random.AddRange(equipmentOptionList, (ObjectData objData) => { return 1f; });
